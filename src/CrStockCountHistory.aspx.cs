@@ -53,6 +53,7 @@ public partial class Inventory_Report_CrStockCountHistory : System.Web.UI.Page
     private UtilityFunction posUtil;
     private CultureInfo culture;
     private StockCountHistory history;
+    private ReportDocument doc;
 
     private string documentId;
 
@@ -81,6 +82,11 @@ public partial class Inventory_Report_CrStockCountHistory : System.Web.UI.Page
 
     protected void Page_Unload(object sender, EventArgs e)
     {
+        if (doc != null)
+        {
+            doc.Close();
+            doc.Dispose();
+        }
         conn.Close();
     }
 
@@ -136,7 +142,7 @@ public partial class Inventory_Report_CrStockCountHistory : System.Web.UI.Page
             DataSet ds = createDataSet();
             ds.Tables.Add(dataTable);
 
-            ReportDocument doc = new ReportDocument();
+            doc = new ReportDocument();
 
             if (langId.Equals("1")) //1 English
             {

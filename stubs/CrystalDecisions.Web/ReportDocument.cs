@@ -11,7 +11,7 @@ using CrystalDecisions.Shared;
 
 namespace CrystalDecisions.CrystalReports.Engine
 {
-    public class ReportDocument
+    public class ReportDocument : IDisposable
     {
         private const int LINES_PER_PAGE = 50;
         private const int COLUMN_WIDTH = 85;
@@ -56,6 +56,18 @@ namespace CrystalDecisions.CrystalReports.Engine
                 "; filename=\"" + attachmentName + ".pdf\"");
             response.BinaryWrite(toPdf(lines));
             response.End();
+        }
+
+        // releases the data source and parameters
+        public void Close()
+        {
+            dataSource = null;
+            parameters.Clear();
+        }
+
+        public void Dispose()
+        {
+            Close();
         }
 
         private static byte[] toPdf(List<string[]> lines)
