@@ -36,7 +36,7 @@ public partial class Inventory_Report_CrStockCountHistory : System.Web.UI.Page
     public const string APPROVE_STAFF_PARAM = "approve_staff";
     public const string CANCEL_STAFF_PARAM = "cancel_staff";
 
-    private string stockType = "1";
+    private string stockType = DAILY_STOCK;
     private string langId = "1";
     private string inventoryId = "1";
     private string inventoryName = "";
