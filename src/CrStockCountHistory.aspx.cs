@@ -95,7 +95,7 @@ public partial class Inventory_Report_CrStockCountHistory : System.Web.UI.Page
         List<Material> materialList = new List<Material>();
         HistoryData historyData = getHistory();
 
-        Boolean showPrice = historyData.DocumentStatus == 2 ? true : false;
+        Boolean showPrice = historyData.DocumentStatus == 2;
 
         String fileName = "";
         if( DAILY_STOCK.Equals( stockType ) )
